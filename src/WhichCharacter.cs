@@ -1,0 +1,6 @@
+// The two player characters; the values index two-slot arrays
+public enum WhichCharacter
+{
+    Snow,
+    Sand
+}
