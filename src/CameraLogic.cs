@@ -5,9 +5,7 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class CameraLogic : BaseScript
 {
-    /// <summary>
-    /// Set while enabled and cleared when disabled.
-    /// </summary>
+    // Set while enabled and cleared when disabled
     public static CameraLogic LocalCamera { get; private set; }
 
     // Called when the object is enabled

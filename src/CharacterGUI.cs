@@ -4,9 +4,7 @@ using UnityEngine;
 [AddComponentMenu("Gui/Character GUI")]
 public class CharacterGUI : BaseGUI
 {
-    /// <summary>
-    /// Set while enabled and cleared when disabled.
-    /// </summary>
+    // Set while enabled and cleared when disabled
     public static CharacterGUI Current { get; private set; }
 
     // Whether the GUI responded to input this frame

@@ -13,7 +13,7 @@ public enum KeyCode { Escape, G, O, P }
 
 public enum LogType { Error, Assert, Warning, Log, Exception }
 
-public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+public enum ScaleMode { StretchToFill }
 
 public static class Time
 {

@@ -61,8 +61,11 @@ public class LevelTests : Scene
     [InlineData(true)]
     public void RemoteCharacterGoesWithTheOtherPlayer(bool client)
     {
-        Network.InitializeServer(1, 25004, false);
-        Player.Join();
+        if (!client)
+        {
+            Network.InitializeServer(1, 25004, false);
+            Player.Join();
+        }
         Level(client);
         Player.Press(KeyCode.P);
         Player.Frame();

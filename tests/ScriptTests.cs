@@ -48,10 +48,7 @@ public class ScriptTests : Scene
         Assert.True(Logged("Playing bang at volume 0.5"));
         Player.Frame();
         Assert.Equal(2, Count<AudioSource>());
-        for (int i = 0; i < 5; i++)
-        {
-            Player.Frame();
-        }
+        Player.Frame(0.1f);
         Assert.Equal(1, Count<AudioSource>());
     }
 
