@@ -227,7 +227,10 @@ public class AudioSource : Behaviour
     public void PlayOneShot(AudioClip clip, float volumeScale) => Debug.Log("Playing " + clip.name + " at volume " + volumeScale);
 }
 
-public class AddComponentMenu(string menuName) : Attribute;
+public class AddComponentMenu : Attribute
+{
+    public AddComponentMenu(string menuName) { }
+}
 
 public class RequireComponent(Type requiredComponent) : Attribute
 {
