@@ -114,7 +114,7 @@ public class NetworkView : Behaviour
         {
             foreach (Component component in gameObject._components.ToArray())
             {
-                MethodInfo method = component.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                MethodInfo method = Player.Method(component, name);
                 if (method != null && method.IsDefined(typeof(RPC)))
                 {
                     Player.Call(component, method, args);

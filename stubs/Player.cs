@@ -87,10 +87,11 @@ public static class Player
         }
 
         // Coroutines resume after Update, waiting while a yielded WWW is not done
+        List<Component> live = Live();
         foreach (KeyValuePair<Component, IEnumerator> coroutine in _coroutines.ToArray())
         {
             WWW www = coroutine.Value.Current as WWW;
-            if (!Live().Contains(coroutine.Key) || (www == null || www.isDone) && !Resume(coroutine.Value))
+            if (!live.Contains(coroutine.Key) || (www == null || www.isDone) && !Resume(coroutine.Value))
             {
                 _coroutines.Remove(coroutine);
             }
@@ -174,10 +175,12 @@ public static class Player
         }
     }
 
-    // Messages are found by name, public or not, as the engine does
+    // Messages and RPCs are found by name, public or not, as the engine does
+    internal static MethodInfo Method(Component component, string name) => component.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
     internal static void Send(Component component, string message, params object[] args)
     {
-        MethodInfo method = component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        MethodInfo method = Method(component, message);
         if (method != null)
         {
             Call(component, method, args);
