@@ -60,6 +60,7 @@ public class NetworkMenu : BaseGUI {
 				// The level name goes in the comment field, which joining players see next to each
 				// host.
 				MasterServer.RegisterHost(GetFullGameTypeName(), GameName, levelName);
+				GUILayout.EndHorizontal();
 				break;
 			}
 			
@@ -82,6 +83,7 @@ public class NetworkMenu : BaseGUI {
 				} else {
 					if (GUILayout.Button(element.gameName)) {
 						Network.Connect(element);
+						GUILayout.EndHorizontal();
 						break;
 					}
 					GUILayout.Label(element.comment);

@@ -20,7 +20,7 @@ public class SplashScreen : BaseGUI {
 		yield return www;
 		
 		if (www.error == null) {
-			string [] lines = www.text.Split('\n');
+			string [] lines = www.text.Replace("\r", "").Split('\n');
 			if (lines.Length < 2) {
 				Debug.LogWarning("Expected at least 2 lines in way version file but received only " + lines.Length + ".");
 				yield break;

@@ -35,6 +35,7 @@ public class ScreenTests : Scene
     [InlineData("1.3\nhttps://x.example/get", "Version Update Screen", "https://x.example/get", "")]
     [InlineData("1.3\nfile:///x", "Version Update Screen", "old", "Ignoring download link")]
     [InlineData("1.2\nhttps://x.example/get", "Splash Screen", "old", "Version check passed.")]
+    [InlineData("1.2\r\nhttps://x.example", "Splash Screen", "old", "passed")]
     [InlineData("1.3", "Splash Screen", "old", "Expected at least 2 lines")]
     [InlineData(null, "Splash Screen", "old", "Failed fetching")]
     public void VersionCheck(string versionFile, string level, string link, string logged)
